@@ -29,6 +29,7 @@ public class BoardControl {
 
 	public BoardControl(BoardModel _boardModel){
 		m_boardModel = _boardModel;
+		EventManage.Instance().SendMessage2 += SetRotationBySelf;
 
 	}
 

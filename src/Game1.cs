@@ -496,7 +496,6 @@ public class Game1 : IGame
 			GameAudioSourceManage.PlayAudio(BGmusic, "StageBG"+UIGlobalValue.m_currentLevel.ToString(), true, false, false, 1.0f, "Sounds/");
 
 		}else{
-			DestroyThisList();
 			ShowSelectMenu();
 		}
 	}

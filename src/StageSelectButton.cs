@@ -25,7 +25,7 @@ public class StageSelectButton : MonoBehaviour {
 	{
 		
 		stageNumber = _stageNumber;
-		m_labelStageNumber.text = (stageNumber - 1).ToString();
+		m_labelStageNumber.text = stageNumber.ToString();
 		int _fruitNum = UIGlobalValue.GetCurrentFruit(stageNumber + (UIGlobalValue.m_currentLevel - 1) * 10);
 		for(int i=0; i < m_spriteFruits.Length; i++)
 		{

@@ -59,6 +59,7 @@ public class UI_System : MonoBehaviour {
 		UIEventListener.Get(button_info).onClick = ButtonHandle;
 		UIEventListener.Get(button_sound).onClick = ButtonHandle;
 		UIEventListener.Get(button_back).onClick = ButtonHandle;
+		UIEventListener.Get(button_quit).onClick = ButtonHandle;
 		
 		EventManage.Instance().SendMessage2 += SelectButton;
 
