@@ -100,12 +100,12 @@ public static class UIGlobalValue
 		return GetLevelFruitsNumber(_level) >= UNLOCK_FRUITS;
 	}
 
-	//best clear as "seconds,fruits": more fruits, or as many in fewer seconds
+	//best clear as "seconds,fruits": more fruits, or as many in fewer seconds; a first clear beats the empty record
 	public static void SetStageHightScore(int _stage, int _seconds, int _fruits)
 	{
 		string _key = "record" + _stage;
 		string _old = GetValue(_key);
-		m_newRecord = false;
+		m_newRecord = _old == null;
 		if(_old != null)
 		{
 			string[] _parts = _old.Split(',');
@@ -113,7 +113,7 @@ public static class UIGlobalValue
 			int _oldFruits = int.Parse(_parts[1]);
 			m_newRecord = _fruits > _oldFruits || (_fruits == _oldFruits && _seconds < _oldSeconds);
 		}
-		if(_old == null || m_newRecord)
+		if(m_newRecord)
 			SetValue(_key, _seconds + "," + _fruits);
 	}
 
