@@ -148,7 +148,7 @@ public static class Commands
 		{
 			return go.name + " is not active";
 		}
-		bool has = Components(go).Any(c => c is MonoBehaviour && HasMethod(c.GetType(), method));
+		bool has = go.GetComponents<Component>().Any(c => c is MonoBehaviour && HasMethod(c.GetType(), method));
 		if (!has)
 		{
 			return go.name + " has no " + method;
@@ -241,13 +241,6 @@ public static class Commands
 		return Engine.FindAny(name);
 	}
 
-	// the parts on an object (the stand-in keeps them in a list of its own; Unity's GetComponents is not in it)
-	private static List<Component> Components(GameObject go)
-	{
-		FieldInfo f = typeof(GameObject).GetField("m_components", BindingFlags.Instance | BindingFlags.NonPublic);
-		return new List<Component>((List<Component>)f.GetValue(go));
-	}
-
 	// the object: active or not, where, its children and each component with its public fields
 	private static string Show(GameObject go)
 	{
@@ -264,7 +257,7 @@ public static class Commands
 		{
 			s.Append("\n  children: " + string.Join(", ", children));
 		}
-		foreach (Component c in Components(go))
+		foreach (Component c in go.GetComponents<Component>())
 		{
 			if (c is Transform)
 			{

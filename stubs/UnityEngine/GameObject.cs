@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -74,6 +75,12 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
+		}
+
+		// every one of type T (the host's show lists them)
+		public T[] GetComponents<T>()
+		{
+			return m_components.OfType<T>().ToArray();
 		}
 
 		// by class name, e.g. "iTween"
