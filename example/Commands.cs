@@ -115,16 +115,10 @@ public static class Commands
 			case "hit":
 				return Contact(w[0], a, b);
 			case "wait":
-				float seconds = Number(w[1]);
-				if (m_touching.Count == 0)
+				// the frames one by one, for the contacts' OnTriggerStay
+				for (int n = (int)Math.Ceiling((Number(w[1]) - 1e-4) / Engine.frameTime); n > 0 && !Engine.quitRequested; n--)
 				{
-					Engine.Run(seconds);
-					return "";
-				}
-				double end = Time.time + seconds;
-				while (Time.time + 1e-4 < end && !Engine.quitRequested)
-				{
-					Step();	// the frames one by one, for the contacts' OnTriggerStay
+					Step();
 				}
 				return "";
 			case "show":
@@ -158,12 +152,13 @@ public static class Commands
 		return "";
 	}
 
+	// with 0 or 1 parameters, as the engine's messages are called
 	private static bool HasMethod(Type type, string method)
 	{
 		const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 		{
-			if (t.GetMethods(all).Any(m => m.Name == method))
+			if (t.GetMethods(all).Any(m => m.Name == method && m.GetParameters().Length <= 1))
 			{
 				return true;
 			}

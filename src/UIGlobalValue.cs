@@ -14,18 +14,16 @@ public static class UIGlobalValue
 	public static int m_dieTime;
 	public static int m_currentLevel = 1;
 	public static int m_currentStage = 1;
-	public static int m_cleatNumber;//0: not read yet (the save holds 1 or more)
+	public static int m_cleatNumber;
 	public static int m_playTime;
 	public static string m_dateTime;
 	public static bool m_newRecord;
 
-	//cleared stages + 1, saved when set
+	//cleared stages + 1 (UI_System.Start loads it), saved when set
 	public static int ClearNumber
 	{
 		get
 		{
-			if(m_cleatNumber == 0)
-				m_cleatNumber = int.Parse(GetValue("clearStageNumber"));
 			return m_cleatNumber;
 		}
 		set
@@ -68,13 +66,17 @@ public static class UIGlobalValue
 	//the time of leaving and the heart clock's seconds then
 	public static void SetDateTime()
 	{
-		SetValue("dateTime", m_dateTime);
-		SetValue("playTime", m_playTime.ToString());
+		SetValue("dateTime", m_dateTime, "playTime", m_playTime.ToString());
 	}
 
 	public static int GetCurrentFruit(int _stage)
 	{
-		string _value = GetValue("fruit" + _stage);
+		return Fruit(LoadXml(FILE_NAME), _stage);
+	}
+
+	private static int Fruit(XmlDocument _doc, int _stage)
+	{
+		string _value = GetValueFromNodeByKey(_doc, NODE_PATH, "fruit" + _stage);
 		return _value == null ? 0 : int.Parse(_value);
 	}
 
@@ -87,10 +89,11 @@ public static class UIGlobalValue
 
 	public static int GetLevelFruitsNumber(int _level)
 	{
+		XmlDocument _doc = LoadXml(FILE_NAME);
 		int _sum = 0;
 		for(int i = 1; i <= 10; i++)
 		{
-			_sum += GetCurrentFruit((_level - 1) * 10 + i);
+			_sum += Fruit(_doc, (_level - 1) * 10 + i);
 		}
 		return _sum;
 	}
@@ -120,8 +123,7 @@ public static class UIGlobalValue
 	//one-time flags ("true" until set) and the last bonus date
 	public static string GetOnlyone(string _key)
 	{
-		string _value = GetValue("once_" + _key);
-		return _value == null ? "true" : _value;
+		return GetValue("once_" + _key) ?? "true";
 	}
 
 	public static void SetOnlyone(string _key, string _value)
@@ -132,8 +134,7 @@ public static class UIGlobalValue
 	//first-time guide tips
 	public static string GetGameFirst(int _n)
 	{
-		string _value = GetValue("first" + _n);
-		return _value == null ? "true" : _value;
+		return GetValue("first" + _n) ?? "true";
 	}
 
 	public static void SetGameFirst(int _n)
@@ -179,8 +180,13 @@ public static class UIGlobalValue
 	//null when no node has that key
 	public static string GetValueFromNodeByKey(XmlDocument _doc, string _path, string _key)
 	{
-		XmlNode _node = _doc.SelectSingleNode(_path + "[@key='" + _key + "']");
+		XmlNode _node = Node(_doc, _path, _key);
 		return _node == null ? null : _node.InnerText;
+	}
+
+	private static XmlNode Node(XmlDocument _doc, string _path, string _key)
+	{
+		return _doc.SelectSingleNode(_path + "[@key='" + _key + "']");
 	}
 
 	private static string GetValue(string _key)
@@ -188,19 +194,21 @@ public static class UIGlobalValue
 		return GetValueFromNodeByKey(LoadXml(FILE_NAME), NODE_PATH, _key);
 	}
 
-	//writes the value (a new node for a new key) to the saved file
-	private static void SetValue(string _key, string _value)
+	//writes key, value, key, value, ... (a new node for a new key) to the saved file
+	private static void SetValue(params string[] _pairs)
 	{
 		XmlDocument _doc = LoadXml(FILE_NAME);
-		XmlElement _node = _doc.SelectSingleNode(NODE_PATH + "[@key='" + _key + "']") as XmlElement;
-		if(_node == null)
+		for(int i = 0; i < _pairs.Length; i += 2)
 		{
-			_node = _doc.CreateElement("string");
-			_node.SetAttribute("key", _key);
-			_doc.SelectSingleNode("root/gamedata").AppendChild(_node);
+			XmlNode _node = Node(_doc, NODE_PATH, _pairs[i]);
+			if(_node == null)
+			{
+				XmlElement _new = _doc.CreateElement("string");
+				_new.SetAttribute("key", _pairs[i]);
+				_node = _doc.SelectSingleNode("root/gamedata").AppendChild(_new);
+			}
+			_node.InnerText = _pairs[i + 1];
 		}
-		_node.InnerText = _value;
-		Directory.CreateDirectory(Application.persistentDataPath);
 		_doc.Save(Path.Combine(Application.persistentDataPath, FILE_NAME));
 	}
 }

@@ -7,45 +7,15 @@ using static System.FormattableString;
 using P = UnityEngine.RuntimePlatform;
 
 // The jobs of shared/JOBS.md played from the start: example/'s scene builder and the commands a player types
-public class JobTests : IDisposable
+public class JobTests : Fixture
 {
 	const string Ball = "\"he ma(Clone)\"";
 	const P Pc = P.WindowsEditor;
 	const P Phone = P.Android;
 
-	private string m_dir = Path.Combine(Path.GetTempPath(), "jobs" + Guid.NewGuid().ToString("N"));
-
 	public JobTests()
 	{
-		Clean();
-		Application.persistentDataPath = m_dir;
 		Engine.sceneBuilder = Scene.Build;
-	}
-
-	public void Dispose()
-	{
-		Exception[] errors = Engine.errors.ToArray();
-		Clean();
-		Directory.Delete(m_dir, true);
-		Assert.Empty(errors);	// a test fails on any script exception
-	}
-
-	// the game's statics outlive a scene: back to their declared values
-	static void Clean()
-	{
-		Engine.Reset();
-		EventManage.m_instance = null;
-		GlobalValue.PC = GlobalValue.CHANGEC = GlobalValue.CHANGEM = GlobalValue.ONGROUND = false;
-		GlobalValue.m_gameState = GlobalValue.GameState.GAME_READY;
-		GlobalValue.m_boardZ = 0;
-		UIGlobalValue.m_heartNum = UIGlobalValue.m_dieTime = UIGlobalValue.m_cleatNumber = UIGlobalValue.m_playTime = 0;
-		UIGlobalValue.m_currentLevel = UIGlobalValue.m_currentStage = 1;
-		UIGlobalValue.m_dateTime = null;
-		UIGlobalValue.m_newRecord = false;
-		Joystick.m_joyAxisX = Joystick.m_joyAxisY = 0;
-		GameAudioSourceManage.m_volume = 1;
-		Application.platform = Pc;
-		Commands.quit = false;
 	}
 
 	// the game started from a save: clear count, hearts, die count, left `away` seconds ago; a returning
@@ -121,16 +91,8 @@ public class JobTests : IDisposable
 		return Engine.objects.Where(o => o.name == "StageButton(Clone)").Select(o => o.transform).ToArray();
 	}
 
-	static void Near(Vector3 want, Vector3 got, float tol = 0.05f) { Assert.True(Vector3.Distance(want, got) <= tol, want + " != " + got); }
-
 	// the object faces as Euler(x, y, z) does
-	static void Turned(string name, float x, float y, float z)
-	{
-		Quaternion q = Quaternion.Euler(x, y, z);
-		Transform t = Obj(name).transform;
-		Near(q * Vector3.forward, t.forward, 0.02f);
-		Near(q * Vector3.up, t.up, 0.02f);
-	}
+	static void Turned(string name, float x, float y, float z) { Rot(Obj(name).transform, x, y, z, 0.02f); }
 
 	// job 1: the story typed once, info page and back, the settings slide, sound off and on, quit (on the
 	// phone the quit button saves the time and quits)

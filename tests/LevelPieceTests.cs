@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,7 +10,7 @@ using S = GlobalValue.GameState;
 
 // Jobs 8, 14, 15: level pieces, the board parts the ball reacts to, and decorations, each in the small
 // layout a stage gives it (markers by name or tag), run frame by frame under the engine stand-in
-public class LevelPieceTests : IDisposable
+public class LevelPieceTests : Fixture
 {
 	// a scene script that keeps the messages it gets (a callback target)
 	public class Probe : MonoBehaviour
@@ -21,26 +20,11 @@ public class LevelPieceTests : IDisposable
 		void SetAddScore() { got.Add("score"); }
 	}
 
-	private string m_dir = Path.Combine(Path.GetTempPath(), "pieces" + Guid.NewGuid().ToString("N"));
-
 	public LevelPieceTests()
 	{
-		Engine.Reset();
-		Application.persistentDataPath = m_dir;
 		UIGlobalValue.m_cleatNumber = 1;
-		EventManage.m_instance = null;
 		GlobalValue.m_gameState = S.GAME_START;
 		GlobalValue.PC = true;
-	}
-
-	public void Dispose()
-	{
-		UIGlobalValue.m_cleatNumber = 0;
-		EventManage.m_instance = null;
-		GlobalValue.m_gameState = S.GAME_READY;
-		GlobalValue.PC = GlobalValue.ONGROUND = false;
-		Directory.Delete(m_dir, true);
-		Assert.Empty(Engine.errors);	// every test ends with no script exception
 	}
 
 	static Vector3 P(Component c) { return c.transform.position; }
@@ -100,18 +84,6 @@ public class LevelPieceTests : IDisposable
 			Contact("OnTriggerStay", a, b);
 			Engine.Frame();
 		}
-	}
-
-	static void Near(float want, float got, float tol = 0.05f) { Assert.InRange(got, want - tol, want + tol); }
-
-	static void Near(Vector3 want, Vector3 got, float tol = 0.05f) { Assert.True(Vector3.Distance(want, got) <= tol, want + " != " + got); }
-
-	// t faces as Euler(x, y, z) does
-	static void Rot(Component c, float x, float y, float z)
-	{
-		Quaternion q = Quaternion.Euler(x, y, z);
-		Near(q * Vector3.forward, c.transform.forward);
-		Near(q * Vector3.up, c.transform.up);
 	}
 
 	[Fact]

@@ -5,31 +5,16 @@ using UnityEngine;
 using Xunit;
 
 // UIGlobalValue's save (GameData.xml) and rules; GetNowDateTime's timestamps
-public class UIGlobalValueTests : IDisposable
+public class UIGlobalValueTests : Fixture
 {
-	private string m_dir = Path.Combine(Path.GetTempPath(), "gamedata" + Guid.NewGuid().ToString("N"));
-
-	public UIGlobalValueTests()
-	{
-		Engine.Reset();
-		Application.persistentDataPath = m_dir;
-		UIGlobalValue.m_cleatNumber = 0;
-		UIGlobalValue.m_newRecord = false;
-	}
-
-	public void Dispose()
-	{
-		if(Directory.Exists(m_dir))
-			Directory.Delete(m_dir, true);
-	}
-
 	[Fact]
 	public void DefaultsThenSavedValuesReadBack()
 	{
+		Func<string> clear = () => UIGlobalValue.GetValueFromNodeByKey(UIGlobalValue.LoadXml("GameData.xml"), "root/gamedata/string", "clearStageNumber");
 		Assert.Equal("50", UIGlobalValue.GetHeartNum());
 		Assert.Equal("0", UIGlobalValue.GetDieTime());
 		Assert.Equal(0, UIGlobalValue.GetPlayTime());
-		Assert.Equal(1, UIGlobalValue.ClearNumber);
+		Assert.Equal("1", clear());
 		Assert.False(File.Exists(Path.Combine(m_dir, "GameData.xml")));
 
 		UIGlobalValue.m_heartNum = 7;
@@ -39,8 +24,8 @@ public class UIGlobalValueTests : IDisposable
 		UIGlobalValue.m_dateTime = "1700000000000";
 		UIGlobalValue.m_playTime = 42;
 		UIGlobalValue.SetDateTime();
+		UIGlobalValue.ClearNumber = int.Parse(clear());	// as UI_System.Start loads it
 		UIGlobalValue.ClearNumber++;
-		UIGlobalValue.m_cleatNumber = 0;
 
 		Assert.True(File.Exists(Path.Combine(m_dir, "GameData.xml")));
 		Assert.Equal("7", UIGlobalValue.GetHeartNum());
@@ -48,7 +33,7 @@ public class UIGlobalValueTests : IDisposable
 		Assert.Equal("1700000000000", UIGlobalValue.GetDateTime());
 		Assert.Equal(42, UIGlobalValue.GetPlayTime());
 		Assert.Equal(2, UIGlobalValue.ClearNumber);
-		Assert.Equal("2", UIGlobalValue.GetValueFromNodeByKey(UIGlobalValue.LoadXml("GameData.xml"), "root/gamedata/string", "clearStageNumber"));
+		Assert.Equal("2", clear());
 	}
 
 	[Fact]

@@ -32,7 +32,6 @@ public class iTween : MonoBehaviour
 	private Hashtable m_args;
 	private bool m_local;
 	private bool m_started;
-	private bool m_done;
 	private float m_delay;
 	private float m_time;
 	private float m_elapsed;
@@ -83,10 +82,6 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
-		if (m_done)
-		{
-			return;
-		}
 		if (m_delay > 0f)
 		{
 			m_delay -= Time.deltaTime;
@@ -133,21 +128,14 @@ public class iTween : MonoBehaviour
 		}
 	}
 
+	// a destroyed target gets nothing (SendMessage reaches live objects only)
 	private void Complete()
 	{
-		m_done = true;
 		object method = m_args["oncomplete"];
 		if (method != null)
 		{
-			GameObject target = m_args["oncompletetarget"] as GameObject;
-			if (m_args["oncompletetarget"] == null)
-			{
-				target = gameObject;
-			}
-			if (target != null)
-			{
-				target.SendMessage(method.ToString(), m_args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
-			}
+			GameObject target = m_args["oncompletetarget"] as GameObject ?? gameObject;
+			target.SendMessage(method.ToString(), m_args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
 		}
 		Destroy(this);
 	}

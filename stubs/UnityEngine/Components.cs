@@ -123,9 +123,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public float distance;
-		public Vector3 point;
 		public Transform transform;
-		public Collider collider;
 	}
 
 	public static class Physics
@@ -159,7 +157,7 @@ namespace UnityEngine
 				{
 					best = near;
 					found = true;
-					hitInfo = new RaycastHit { distance = near, point = origin + d * near, transform = go.transform, collider = col };
+					hitInfo = new RaycastHit { distance = near, transform = go.transform };
 				}
 			}
 			return found;

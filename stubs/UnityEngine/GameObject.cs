@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_prefab;
 		private readonly Transform m_transform;
-		private static readonly Dictionary<string, Type> m_types = new Dictionary<string, Type>();
 
 		public GameObject() : this("New Game Object")
 		{
@@ -83,20 +82,10 @@ namespace UnityEngine
 			return m_components.OfType<T>().ToArray();
 		}
 
-		// by class name, e.g. "iTween"
+		// by exact class name, e.g. "iTween"
 		public Component GetComponent(string type)
 		{
-			foreach (Component c in m_components)
-			{
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-				{
-					if (t.Name == type)
-					{
-						return c;
-					}
-				}
-			}
-			return null;
+			return m_components.Find(c => c.GetType().Name == type);
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -107,38 +96,16 @@ namespace UnityEngine
 		// by class name, e.g. "AudioSource"
 		public Component AddComponent(string className)
 		{
-			Type type;
-			if (!m_types.TryGetValue(className, out type))
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				Type t = a.GetType(className) ?? a.GetType("UnityEngine." + className);
+				if (t != null && typeof(Component).IsAssignableFrom(t))
 				{
-					Type t = Array.Find(Types(a), x => x.Name == className && typeof(Component).IsAssignableFrom(x));
-					if (t != null)
-					{
-						type = t;
-						break;
-					}
+					return AddComponent(t);
 				}
-				m_types[className] = type;
 			}
-			if (type == null)
-			{
-				Debug.Error("AddComponent: no component class named " + className);
-				return null;
-			}
-			return AddComponent(type);
-		}
-
-		private static Type[] Types(Assembly a)
-		{
-			try
-			{
-				return a.GetTypes();
-			}
-			catch (ReflectionTypeLoadException)
-			{
-				return new Type[0];
-			}
+			Debug.Error("AddComponent: no component class named " + className);
+			return null;
 		}
 
 		internal Component AddComponent(Type type)
@@ -298,13 +265,7 @@ namespace UnityEngine
 		// stops those started by that name
 		public void StopCoroutine(string methodName)
 		{
-			foreach (Coroutine co in Engine.m_coroutines)
-			{
-				if (ReferenceEquals(co.m_owner, this) && co.m_name == methodName)
-				{
-					co.m_done = true;
-				}
-			}
+			Engine.StopCoroutines(this, methodName);
 		}
 
 		public static void print(object message)
@@ -313,13 +274,13 @@ namespace UnityEngine
 		}
 	}
 
-	// a running coroutine: its iterators (inner ones on top) and what it waits for
+	// a running coroutine: its iterator and what it waits for
 	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour m_owner;
 		internal readonly string m_name;
 		internal bool m_done;
-		private readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+		private readonly IEnumerator m_routine;
 		private object m_wait;
 		private int m_frame;
 		private double m_until;
@@ -328,7 +289,7 @@ namespace UnityEngine
 		{
 			m_owner = owner;
 			m_name = name;
-			m_stack.Push(routine);
+			m_routine = routine;
 		}
 
 		// may it go on now (in the coroutine pass, or the end-of-frame one)?
@@ -350,73 +311,31 @@ namespace UnityEngine
 			{
 				return ((WWW)m_wait).isDone;
 			}
-			if (m_wait is Coroutine)
-			{
-				return ((Coroutine)m_wait).m_done;
-			}
 			return true;
 		}
 
-		// those that yielded this coroutine go on as soon as it ends
-		private void ResumeWaiting()
-		{
-			foreach (Coroutine co in Engine.m_coroutines.ToArray())
-			{
-				if (co.m_wait == this && !co.m_done && Object.Alive(co.m_owner) && co.m_owner.gameObject.activeInHierarchy)
-				{
-					co.Step();
-				}
-			}
-		}
-
-		// runs up to the next yield that waits
+		// runs up to the next yield
 		internal void Step()
 		{
-			while (!m_done)
+			try
 			{
-				IEnumerator top = m_stack.Peek();
-				bool more;
-				try
-				{
-					more = top.MoveNext();
-				}
-				catch (Exception e)
+				if (!m_routine.MoveNext())
 				{
 					m_done = true;
-					Engine.Report(e);
 					return;
 				}
-				if (m_done)
-				{
-					return;	// stopped from inside
-				}
-				if (!more)
-				{
-					m_stack.Pop();
-					if (m_stack.Count == 0)
-					{
-						m_done = true;
-						ResumeWaiting();
-					}
-					continue;
-				}
-				object y = top.Current;
-				if (y is IEnumerator)
-				{
-					m_stack.Push((IEnumerator)y);
-					continue;
-				}
-				if (y is Coroutine && ((Coroutine)y).m_done)
-				{
-					continue;
-				}
-				m_wait = y;
-				m_frame = Engine.m_frame;
-				if (y is WaitForSeconds)
-				{
-					m_until = Engine.m_time + ((WaitForSeconds)y).m_seconds;
-				}
+			}
+			catch (Exception e)
+			{
+				m_done = true;
+				Engine.Report(e);
 				return;
+			}
+			m_wait = m_routine.Current;
+			m_frame = Engine.m_frame;
+			if (m_wait is WaitForSeconds)
+			{
+				m_until = Engine.m_time + ((WaitForSeconds)m_wait).m_seconds;
 			}
 		}
 	}

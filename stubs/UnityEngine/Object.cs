@@ -7,12 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	// a private field that Instantiate copies as it copies public ones
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
-	{
-	}
-
 	public class Object
 	{
 		private string m_name = "";
@@ -170,14 +164,14 @@ namespace UnityEngine
 
 		private static readonly object m_skip = new object();
 
-		// the fields the engine would serialise: public ones (not [NonSerialized]) and [SerializeField] ones
+		// the fields the engine would serialise: public ones, not [NonSerialized]
 		private static void CopyFields(object src, object dst, Type type, Dictionary<object, object> map)
 		{
 			for (Type t = type; t != null && !Engine.IsCore(t); t = t.BaseType)
 			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
 					{
 						continue;
 					}
