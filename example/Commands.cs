@@ -142,7 +142,7 @@ public static class Commands
 		{
 			return go.name + " is not active";
 		}
-		bool has = go.GetComponents<Component>().Any(c => c is MonoBehaviour && HasMethod(c.GetType(), method));
+		bool has = go.GetComponents<Component>().Any(c => c is MonoBehaviour && Engine.Methods(c.GetType(), method) != null);
 		if (!has)
 		{
 			return go.name + " has no " + method;
@@ -150,20 +150,6 @@ public static class Commands
 		go.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
 		Step();
 		return "";
-	}
-
-	// with 0 or 1 parameters, as the engine's messages are called
-	private static bool HasMethod(Type type, string method)
-	{
-		const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-		{
-			if (t.GetMethods(all).Any(m => m.Name == method && m.GetParameters().Length <= 1))
-			{
-				return true;
-			}
-		}
-		return false;
 	}
 
 	// trigger contacts (enter, exit) and collisions (hit) between two active objects with colliders
@@ -260,7 +246,7 @@ public static class Commands
 			}
 			Behaviour be = c as Behaviour;
 			s.Append("\n  " + c.GetType().Name + ((object)be != null && !be.enabled ? " (disabled)" : "") + ":");
-			for (Type type = c.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+			for (Type type = c.GetType(); !Engine.IsCore(type); type = type.BaseType)
 			{
 				const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly;
 				foreach (FieldInfo f in type.GetFields(flags))

@@ -95,7 +95,7 @@ public class iTween : MonoBehaviour
 			Begin();
 		}
 		m_elapsed += Time.deltaTime;
-		float t = m_time > 0f ? Mathf.Clamp(m_elapsed / m_time, 0f, 1f) : 1f;
+		float t = m_time > 0f ? Mathf.Clamp01(m_elapsed / m_time) : 1f;
 		if (m_kind == Kind.ShakePosition || m_kind == Kind.ShakeRotation)
 		{
 			// a random offset within the amounts, none at the end

@@ -218,8 +218,14 @@ namespace UnityEngine
 				a.y + (sign * b.y - a.y) * t,
 				a.z + (sign * b.z - a.z) * t,
 				a.w + (sign * b.w - a.w) * t);
-			float m = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w);
-			return m > 0f ? new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m) : identity;
+			return Unit(r);
+		}
+
+		// q scaled to length 1 (identity for a zero q)
+		internal static Quaternion Unit(Quaternion q)
+		{
+			float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return n > 0f ? new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n) : identity;
 		}
 
 		// a * b: b's rotation first, then a's

@@ -26,7 +26,7 @@ namespace UnityEngine
 		public Quaternion localRotation
 		{
 			get { return m_localRotation; }
-			set { m_localRotation = Unit(value); }
+			set { m_localRotation = Quaternion.Unit(value); }	// unit length as rotations are multiplied up
 		}
 
 		public Vector3 localScale
@@ -169,13 +169,6 @@ namespace UnityEngine
 		private static Vector3 Div(Vector3 a, Vector3 b)
 		{
 			return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
-		}
-
-		// keeps rotations unit length as they are multiplied up
-		private static Quaternion Unit(Quaternion q)
-		{
-			float n = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			return n == 0f ? Quaternion.identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}
 	}
 }
