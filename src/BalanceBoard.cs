@@ -82,8 +82,8 @@ public class BalanceBoard : MonoBehaviour
 		weight = m_androidBalance.m_Weight;
 		yourWeight = weight[0]+weight[1]+weight[2]+weight[3];
 		
-		// Below 7 total weight the rider counts as off the board, so the angle and normal shares
-		// fall back to zero.
+		// Below 7 total weight the rider counts as off the board, so the angle and both shares fall
+		// back to zero.
 		if(yourWeight > 7.0f)//如果重量足够大
 		{
 			// Sensors 0+2 against 1+3, as a share of the total. Example: 30,10,20,10 gives
@@ -111,6 +111,7 @@ public class BalanceBoard : MonoBehaviour
 		{
 			m_fAngle = 0.0f;
 			m_fNormalAngle = 0.0f;
+			m_vec2Percent = new Vector2(0.0f,0.0f);
 			m_vec2NormalPercent = new Vector2(0.0f,0.0f);
 		}
 	}
@@ -181,8 +182,8 @@ public class BalanceBoard : MonoBehaviour
 	{
 		if(BalanceBoardOpenFlag)
 		{
-			BalanceBoardOpenFlag = false;
 			this.CloseBalanceBoard();
+			BalanceBoardOpenFlag = false;
 			CloseIO();
 		}
 	}

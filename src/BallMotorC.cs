@@ -105,14 +105,13 @@ public class BallMotorC : MonoBehaviour {
 		}
 		
 		activePlatform = null;
+		movement.velocity = (transform.position - lastPosition) / Time.deltaTime;
 		lastPosition = transform.position;
-		// activeName is never cleared here, so the last collided transform stays the platform on
-		// every later frame.
+		// The last collided transform stays the platform until the ball leaves it.
 		if(!string.IsNullOrEmpty(activeName))
 		{
 			activePlatform = platform;
 		}
-		movement.velocity = (transform.position - lastPosition) / Time.deltaTime;
 		if(activePlatform != null)
 		{
 			// The anchor is re-taken after the carry, so next frame measures only that frame's
@@ -132,6 +131,12 @@ public class BallMotorC : MonoBehaviour {
 		activeName = collision.transform.name;
 		platform = collision.transform;
 		Debug.Log(activeName);
+	}
+
+	private void OnCollisionExit(Collision collision)
+	{
+		if(activeName == collision.transform.name)
+			activeName = string.Empty;
 	}
 
 }

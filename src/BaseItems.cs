@@ -253,10 +253,14 @@ public class BaseItems : MonoBehaviour {
                 // whatever SetSpeed passed.
                 m_i += add;
 
-                // Only exactly 4 wraps back to 0.
+                // 4 wraps back to 0, and -1 to 3.
                 if (m_i == 4)
                 {
                     m_i = 0;
+                }
+                else if (m_i == -1)
+                {
+                    m_i = 3;
                 }
             }
         }

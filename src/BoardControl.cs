@@ -185,7 +185,7 @@ public class BoardControl {
 			_eulerAngle = 0;
 		}
 		if(Mathf.Abs(_eulerAngle)%2==1){
-			_eulerAngle--;
+			_eulerAngle -= _eulerAngle%2;
 		}
 		return Mathf.Clamp(_eulerAngle,-_limitAngle,_limitAngle);
 	}

@@ -8,8 +8,8 @@ public static class GameAudioSourceManage{
 	/// </summary>  
 	/// <param name="volume">音量</param>  
 	public static void SetAudioVolume(float _volume){
+		m_volume = _volume;
 		if(mAudioSource != null){
-			m_volume = _volume;
 			mAudioSource.volume = m_volume;
 		}
 	}

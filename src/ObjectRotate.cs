@@ -125,7 +125,7 @@ public class ObjectRotate : MonoBehaviour
     }
 
     /// <summary>
-    /// Same setup as Start, but run at once with no end-of-frame wait.
+    /// Same setup as Start, but run at once with no end-of-frame wait; the stage-45 loop starts over.
     /// </summary>
     public void ReSet()
     {
@@ -205,6 +205,9 @@ public class ObjectRotate : MonoBehaviour
                 }
             }
 
+            // The loop Start began stops, so only one runs.
+            StopCoroutine("itweenboard");
+            StopCoroutine("itweenboard2");
             StartCoroutine("itweenboard");
         }
 

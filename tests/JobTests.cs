@@ -484,7 +484,7 @@ public class JobTests : Fixture
 		Assert.Equal(clock, UIGlobalValue.GetPlayTime());
 	}
 
-	// job 16: the bridge's readings become the board's angle, shares and weight; its buttons; closed on disable
+	// job 16: the bridge's readings become the board's angle, shares and weight (none once off); its buttons; closed on disable
 	[Fact]
 	public void Job16_BalanceBoard()
 	{
@@ -498,6 +498,8 @@ public class JobTests : Fixture
 		Assert.Equal(70f, board.GetWeight());
 		Assert.Equal(-60f / 70f, board.GetAngle(), 4);
 		Assert.Equal(20f / 70f, board.GetPercents().y, 4);
+		Do("send AndroidAPP ReceiveMessage0 1", "send AndroidAPP ReceiveMessage1 1", "send AndroidAPP ReceiveMessage2 1", "send AndroidAPP ReceiveMessage3 1", "wait 0.1");
+		Assert.Equal(new Vector2(0f, 0f), board.GetPercents());	// stepped off
 		Do("gui Close");
 		Assert.False(bridge.isShowBalance);
 		Do("gui Start");
@@ -524,7 +526,7 @@ public class JobTests : Fixture
 		Assert.Equal(2, UIGlobalValue.ClearNumber);
 	}
 
-	// the board's angle: 30 degrees a unit of input, odd degrees one lower, under 2 none, within +-10;
+	// the board's angle: 30 degrees a unit of input, odd degrees one toward 0, under 2 none, within +-10;
 	// mapped by the board's facing (stages 1..4 face 0, 90, 180, 270)
 	[Theory]
 	[InlineData(Pc, 1, 0.2f, 1f, 10, -6)]
@@ -537,7 +539,7 @@ public class JobTests : Fixture
 	[InlineData(Phone, 4, 0.2f, 1f, -6, -10)]
 	[InlineData(Pc, 1, 0f, 0.05f, 0, 0)]
 	[InlineData(Pc, 1, 0f, 0.1f, 2, 0)]
-	[InlineData(Pc, 1, 0f, -0.1f, -4, 0)]
+	[InlineData(Pc, 1, 0f, -0.1f, -2, 0)]
 	[InlineData(Pc, 1, 0f, 0.5f, 10, 0)]
 	[InlineData(Pc, 1, 0f, -1f, -10, 0)]
 	public void BoardAngleClampAndFacing(P platform, int stage, float h, float v, float x, float z)

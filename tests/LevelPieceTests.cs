@@ -364,6 +364,10 @@ public class LevelPieceTests : Fixture
 			Near(V(0, 0, -2), P(fruits[1]));
 			Engine.Run(5f);
 			Near(V(0, 0, 2), P(fruits[1]));
+			Engine.Run(4.5f);
+			o.ReSet();
+			Engine.Run(6f);
+			Near(V(0, 0, -2), P(fruits[1]));	// one loop: from the reset the turn back waits till 21
 		}
 	}
 
