@@ -78,7 +78,7 @@ public class BallView : IBall {
 			return;
 		}
 		m_ballModel.m_v3Position = transform.localPosition;	
-		if(m_ballModel.m_v3Position.y<(-5.0f+0*(m_nStageNumber-1))){			
+		if(m_ballModel.m_v3Position.y<(-5.0f+GlobalValue.TWO_STAGE_DISTANCE*(m_nStageNumber-1))){			
 			
 			// 让小球消失
             if (!isDestroy)
@@ -88,7 +88,7 @@ public class BallView : IBall {
 			DestroyThis();
             }
 
-		}else if(m_ballModel.m_v3Position.y<(-1.0f+0*(m_nStageNumber-1))){
+		}else if(m_ballModel.m_v3Position.y<(-1.0f+GlobalValue.TWO_STAGE_DISTANCE*(m_nStageNumber-1))){
 			GameAudioSourceManage.PlayAudio(bg, "Drop", false,false,false,1.0f,"Sounds/");
 			if(m_ballModel.IsDrop==false){
 				UIGlobalValue.m_dieTime++;

@@ -45,7 +45,7 @@ public class BoardControl {
 	}
 
 	private void SetRotationBySelf(object _messageType,object _bool){
-		if((int)_messageType==9){
+		if((EventManage.MessageType)_messageType==EventManage.MessageType.ROTATION_BY_SELF){
 			if(m_boardModel.m_isRotationOneTime==false && m_ifHaveBallDrop==false){
 				//开始旋转
 				m_boardModel.m_isRotationOneTime = true;
@@ -196,14 +196,14 @@ public class BoardControl {
 		m_fVelocity += m_fGravity;
 		m_boardModel.m_v3Position.y += m_fVelocity;
 		
-		if(m_boardModel.m_v3Position.y<(m_boardModel.m_nStageNumber-1)*0){
+		if(m_boardModel.m_v3Position.y<(m_boardModel.m_nStageNumber-1)*GlobalValue.TWO_STAGE_DISTANCE){
 			if(m_fGravity<0){
 				m_fGravity *= -1;
 			}
 
-		}else if(m_boardModel.m_v3Position.y>((m_boardModel.m_nStageNumber-1)*0)){
+		}else if(m_boardModel.m_v3Position.y>((m_boardModel.m_nStageNumber-1)*GlobalValue.TWO_STAGE_DISTANCE)){
 			if(m_fGravity>0){
-				m_boardModel.m_v3Position.y = ((m_boardModel.m_nStageNumber-1)*0);
+				m_boardModel.m_v3Position.y = ((m_boardModel.m_nStageNumber-1)*GlobalValue.TWO_STAGE_DISTANCE);
 				m_fGravity = 0;
 				m_fVelocity = 0;
 			}

@@ -123,7 +123,7 @@ public class Game1 : IGame
 	{
 		m_v3BallDropPosition.Clear();
 		Vector3 _v3Postion = new Vector3(m_boardObjectArray[(m_nStageNumber-1)].position.x,
-		                                 m_boardObjectArray[(m_nStageNumber-1)].position.y + (m_nStageNumber-1) * 0,
+		                                 m_boardObjectArray[(m_nStageNumber-1)].position.y + (m_nStageNumber-1) * GlobalValue.TWO_STAGE_DISTANCE,
 		                                 m_boardObjectArray[(m_nStageNumber-1)].position.z);
 		
 		Transform m_stage1 = Instantiate (m_boardObjectArray[(m_nStageNumber-1)], _v3Postion, m_boardObjectArray[(m_nStageNumber-1)].rotation) as Transform;
@@ -306,7 +306,7 @@ public class Game1 : IGame
 			m_typeTextUI.TypeStory(2);
 		}else
 		{
-			m_game1Model.AddTime = 15;
+			m_game1Model.AddTime = Game1Model.ADD_TIEM;
 			m_game1Model.SendAddTime();
 			GlobalValue.m_gameState = GlobalValue.GameState.GAME_PAUSE;
 			yield return new WaitForSeconds(2f);

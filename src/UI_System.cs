@@ -71,9 +71,7 @@ public class UI_System : MonoBehaviour {
 
 	private void SelectButton(object _messageType, object _obj)
 	{
-		EventManage.MessageType _messge ;
-		_messge = (EventManage.MessageType)(int)_messageType;
-		switch (_messge) {
+		switch ((EventManage.MessageType)_messageType) {
 		case EventManage.MessageType.SELECT_LEVEL:
 			LevelSelect((int)_obj);
 			
@@ -262,7 +260,7 @@ public class UI_System : MonoBehaviour {
 			m_nButtonIndex = i%(m_nCol * m_nRow);
 			int m_nRowIndex = m_nButtonIndex/m_nCol;
 			Vector3 _pos = new Vector3(m_vStartPos.x + m_xSpace * (m_nPageIndex * m_nCol + m_nButtonIndex - m_nRowIndex * m_nCol), m_vStartPos.y - m_ySpace * m_nRowIndex, m_vStartPos.z);		
-			GameObject _obj	= (GameObject)NGUITools.AddChild(buttonsContainer, m_prafebStageButton.gameObject);
+			GameObject _obj	= NGUITools.AddChild(buttonsContainer, m_prafebStageButton.gameObject);
 			_obj.transform.localPosition = _pos;
 			m_listStageSelectButtom.Add(_obj.GetComponent<StageSelectButton>());
 			m_listStageSelectButtom[i].ChangeTexture(i+1);
