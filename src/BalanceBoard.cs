@@ -169,12 +169,11 @@ public class BalanceBoard : MonoBehaviour
 		if(BalanceBoardOpenFlag == true)
 		{
 			BalanceBoardOpenFlag = false;
-			BalanceBoardOpenFlag = false;
 			m_androidBalance.BalanceClose();
 		}
 	}
 
-	void OnDestory()
+	void OnDestroy()
 	{
 	}
 

@@ -256,8 +256,8 @@ public class BallView : IBall {
 		return ball_scale;
 	}
 
-	public void ChangeScale(float _sclae){
-		ball_scale+= (int)_sclae;
+	public void ChangeScale(float _scale){
+		ball_scale+= (int)_scale;
 
 		mMyFruit ++;
 

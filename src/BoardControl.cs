@@ -15,7 +15,7 @@ public class BoardControl {
 
 	public bool m_ifHaveBallDrop;
 
-	private Vector2 m_v2PrafebAngle = new Vector2(0,0);
+	private Vector2 m_v2PrefabAngle = new Vector2(0,0);
 
 	private float _fInput_X;
 	private float _fInput_Y;
@@ -53,7 +53,7 @@ public class BoardControl {
 				m_boardModel.m_direction = m_boardModel.m_nCount%2==0?1:-1;
 				m_direction = m_boardModel.m_direction;
 				m_boardModel.m_nCurrentAngle = m_boardModel.m_qEulerAngles.eulerAngles.y;
-				m_boardModel.m_fRandRotaion = m_boardModel.m_nCurrentAngle + m_boardModel.m_nRandAngle * m_boardModel.m_direction;
+				m_boardModel.m_fRandRotation = m_boardModel.m_nCurrentAngle + m_boardModel.m_nRandAngle * m_boardModel.m_direction;
 				m_boardModel.m_isRotationBySelf = (bool)_bool;
 				Debug.Log("m_nCount*/-/*-/*--"+m_boardModel.m_nCount);
 			}
@@ -210,9 +210,9 @@ public class BoardControl {
 
 		}
 		
-		if(m_boardModel.m_nCurrentAngle > m_boardModel.m_fRandRotaion && m_boardModel.m_direction == 1){
+		if(m_boardModel.m_nCurrentAngle > m_boardModel.m_fRandRotation && m_boardModel.m_direction == 1){
 			Reset();
-		}else if(m_boardModel.m_nCurrentAngle < m_boardModel.m_fRandRotaion && m_boardModel.m_direction == -1){
+		}else if(m_boardModel.m_nCurrentAngle < m_boardModel.m_fRandRotation && m_boardModel.m_direction == -1){
 			Reset();
 		}
 		
@@ -224,7 +224,7 @@ public class BoardControl {
 
 	private void Reset(){
 		m_boardModel.m_isRotationBySelf = false;
-		m_boardModel.m_nCurrentAngle = m_boardModel.m_fRandRotaion;
+		m_boardModel.m_nCurrentAngle = m_boardModel.m_fRandRotation;
 		m_fVelocity = VELOCITY;
 		m_fGravity = GRAVITY;
 		m_boardModel.m_isRotationOneTime = false;

@@ -16,7 +16,7 @@ public class BoardModel
     public int angleDirection;///记录gameobject的方向
     public bool m_isRotationBySelf;///是否可以自己旋转
     public bool m_isRotationOneTime;///记录木板自己是否旋转过
-    public float m_fRandRotaion;
+    public float m_fRandRotation;
     /// <summary>
     /// 木板当前的欧拉角度
     /// </summary>

@@ -10,7 +10,7 @@ public class FishAnimation : MonoBehaviour
 	private Transform m_transform;							//鱼的transform组件
 	
 	public Transform m_target;								//鱼要跟随的目标
-	private Vector3 m_positon = Vector3.zero;				//鱼要去的位置
+	private Vector3 m_position = Vector3.zero;				//鱼要去的位置
 	private Vector3 m_direction = Vector3.zero;				//鱼要去的方向
 	private Vector3 m_angle = Vector3.zero;
 	private float m_fishSpeed = 0.5f;							//鱼的速度

@@ -34,14 +34,14 @@ public class FruitItems : BaseItems
         // Reports kinds through GET_FRUIT, then resizes the ball, then removes the fruit.
         EventManage.Instance().OnSendMessage2<EventManage.MessageType, int>(EventManage.MessageType.GET_FRUIT, kinds);
         Debug.Log(other.transform.name);
-        other.gameObject.GetComponent<BallView>().ChangeScale(GetChangeOffest());
+        other.gameObject.GetComponent<BallView>().ChangeScale(GetChangeOffset());
         Destroy(gameObject);
     }
 
     /// <summary>
     /// CHANGE_BIG gives +1 and CHANGE_SMALL gives -1. Any other value gives 0.
     /// </summary>
-    float GetChangeOffest()
+    float GetChangeOffset()
     {
         float scale = 0f;
         switch (mFruitAttribute)

@@ -88,7 +88,7 @@ public class Game1 : IGame
 
 	#region private for GameStep1
 	// if timeup,destroy object
-	private IEnumerator OneSceondTimeRepeat()
+	private IEnumerator OneSecondTimeRepeat()
 	{
 		while (true)
 		{
@@ -98,7 +98,7 @@ public class Game1 : IGame
 				if(GlobalValue.m_gameState != GlobalValue.GameState.GAMW_GUIDE){
 					m_game1Model.GameTime--;
 					m_game1Model.m_nUseTimes++;
-					m_gameUI.UpdataTime(-1);
+					m_gameUI.UpdateTime(-1);
 				}
 				if(m_gameUI.SecondNumber<6 && m_gameUI.SecondNumber != 0){
 					GameAudioSourceManage.PlayAudio(this.gameObject, "daoshu", false, false, false, 1.0f, "Sounds/");
@@ -112,7 +112,7 @@ public class Game1 : IGame
 				}
 			}
 			else{
-				StopCoroutine("OneSceondTimeRepeat");
+				StopCoroutine("OneSecondTimeRepeat");
 				yield return null;
 			}
 		}
@@ -122,13 +122,13 @@ public class Game1 : IGame
 	private IEnumerator AddBoardStage()
 	{
 		m_v3BallDropPosition.Clear();
-		Vector3 _v3Postion = new Vector3(m_boardObjectArray[(m_nStageNumber-1)].position.x,
+		Vector3 _v3Position = new Vector3(m_boardObjectArray[(m_nStageNumber-1)].position.x,
 		                                 m_boardObjectArray[(m_nStageNumber-1)].position.y + (m_nStageNumber-1) * GlobalValue.TWO_STAGE_DISTANCE,
 		                                 m_boardObjectArray[(m_nStageNumber-1)].position.z);
 		
-		Transform m_stage1 = Instantiate (m_boardObjectArray[(m_nStageNumber-1)], _v3Postion, m_boardObjectArray[(m_nStageNumber-1)].rotation) as Transform;
+		Transform m_stage1 = Instantiate (m_boardObjectArray[(m_nStageNumber-1)], _v3Position, m_boardObjectArray[(m_nStageNumber-1)].rotation) as Transform;
 		
-		GlobalValue.m_boardZ = _v3Postion.z;
+		GlobalValue.m_boardZ = _v3Position.z;
 
 		if(GlobalValue.CHANGEC){
 			Camera.main.transform.position = new Vector3 (0f,Camera.main.transform.position.y,GlobalValue.m_boardZ);
@@ -306,7 +306,7 @@ public class Game1 : IGame
 			m_typeTextUI.TypeStory(2);
 		}else
 		{
-			m_game1Model.AddTime = Game1Model.ADD_TIEM;
+			m_game1Model.AddTime = Game1Model.ADD_TIME;
 			m_game1Model.SendAddTime();
 			GlobalValue.m_gameState = GlobalValue.GameState.GAME_PAUSE;
 			yield return new WaitForSeconds(2f);
@@ -317,7 +317,7 @@ public class Game1 : IGame
 	}
 
 	private void Calculate(bool isSuccess){
-		StopCoroutine("OneSceondTimeRepeat");
+		StopCoroutine("OneSecondTimeRepeat");
 
 		OverStage.ShowCalculate(isSuccess);
 		if(isSuccess)
@@ -330,7 +330,7 @@ public class Game1 : IGame
 			Debug.Log(UIGlobalValue.m_currentStage);
 			UIGlobalValue.SetStageFruit(UIGlobalValue.m_currentStage+(UIGlobalValue.m_currentLevel-1)*10,fruitNumber);
 			print(fruitNumber);
-			UIGlobalValue.SetStageHightScore(UIGlobalValue.m_currentStage+(UIGlobalValue.m_currentLevel-1)*10,60-m_gameUI.SecondNumber,fruitNumber);
+			UIGlobalValue.SetStageHighScore(UIGlobalValue.m_currentStage+(UIGlobalValue.m_currentLevel-1)*10,60-m_gameUI.SecondNumber,fruitNumber);
 			if(UIGlobalValue.m_currentStage == 10)
 			{
 				if(UIGlobalValue.GetLevelFruitsNumber(UIGlobalValue.m_currentLevel) == 30 && UIGlobalValue.GetOnlyone("level"+UIGlobalValue.m_currentLevel.ToString()).Equals("true") )
@@ -405,7 +405,7 @@ public class Game1 : IGame
 	public void ShowMenu()
 	{
 		DestroyThisList ();
-		StopCoroutine("OneSceondTimeRepeat");
+		StopCoroutine("OneSecondTimeRepeat");
 		m_gameUI.HidePause();
 		m_gameUI.Joystick.SetActive(false);
 		m_gameUI.gameObject.SetActive(false);
@@ -420,7 +420,7 @@ public class Game1 : IGame
 		if(UIGlobalValue.m_heartNum > 0)
 		{
 			DestroyThisList ();
-			StopCoroutine("OneSceondTimeRepeat");
+			StopCoroutine("OneSecondTimeRepeat");
 			m_gameUI.HidePause();
 
 			if(GlobalValue.CHANGEM){
@@ -448,7 +448,7 @@ public class Game1 : IGame
 			
 			GlobalValue.m_gameState = GlobalValue.GameState.GAME_START;
 			GameAudioSourceManage.PlayAudio(BGmusic, "StageBG"+UIGlobalValue.m_currentLevel.ToString(), true, false, false, 1.0f, "Sounds/");
-			StartCoroutine("OneSceondTimeRepeat");
+			StartCoroutine("OneSecondTimeRepeat");
 			ReSetBoard();
 		}else{
 			DestroyThisList();
@@ -491,7 +491,7 @@ public class Game1 : IGame
 			
 			GlobalValue.m_gameState = GlobalValue.GameState.GAME_START;
 			
-			StartCoroutine("OneSceondTimeRepeat");
+			StartCoroutine("OneSecondTimeRepeat");
 
 			GameAudioSourceManage.PlayAudio(BGmusic, "StageBG"+UIGlobalValue.m_currentLevel.ToString(), true, false, false, 1.0f, "Sounds/");
 
@@ -556,7 +556,7 @@ public class Game1 : IGame
 
 			GameAudioSourceManage.PlayAudio(BGmusic, "StageBG"+UIGlobalValue.m_currentLevel.ToString(), true, false, false, 1.0f, "Sounds/");
 
-			StartCoroutine("OneSceondTimeRepeat");
+			StartCoroutine("OneSecondTimeRepeat");
 		}else{
 			ShowSelectMenu();
 		}

@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class Game1Model
 {
-	private const int GAME_TIEM = 99;
-	public const int ADD_TIEM = 15;
+	private const int GAME_TIME = 99;
+	public const int ADD_TIME = 15;
 	
 	public int m_nStageNumber = 1;
 	public int TOTAL_STAGES = 50;
 	
-	private int m_nGameTime = GAME_TIEM;
-	private int m_nAddTime = ADD_TIEM;
+	private int m_nGameTime = GAME_TIME;
+	private int m_nAddTime = ADD_TIME;
 
 	//Use time for calculate easy grade
 	public int m_nUseTimes = 0;
@@ -41,7 +41,7 @@ public class Game1Model
 	public void Reset()
 	{
 		StageNumber = 1;
-		GameTime = GAME_TIEM;
+		GameTime = GAME_TIME;
 	}
 
 	public int GetStarNumber()
@@ -63,7 +63,7 @@ public class Game1Model
 			m_nTotalScore = 20 + 10 * (m_nStageNumber - 4);
 			m_nNumberStar = 1;
 		}else if(m_nStageNumber <10){
-			m_nTotalScore = 50 + ADD_TIEM * (m_nStageNumber - 7);
+			m_nTotalScore = 50 + ADD_TIME * (m_nStageNumber - 7);
 			m_nNumberStar = 2;
 		}else{
 			m_nTotalScore = 80 + 20 * (m_nStageNumber - 9);

@@ -100,7 +100,7 @@ public class GameUI : MonoBehaviour {
 		m_labelStage.text = UIGlobalValue.m_currentStage.ToString();
 	}
 	
-	public void UpdataTime(int deltaTime)
+	public void UpdateTime(int deltaTime)
 	{
 		if(this.SecondNumber > 0)
 		{

@@ -14,7 +14,7 @@ public static class UIGlobalValue
 	public static int m_dieTime;
 	public static int m_currentLevel = 1;
 	public static int m_currentStage = 1;
-	public static int m_cleatNumber;
+	public static int m_clearNumber;
 	public static int m_playTime;
 	public static string m_dateTime;
 	public static bool m_newRecord;
@@ -24,11 +24,11 @@ public static class UIGlobalValue
 	{
 		get
 		{
-			return m_cleatNumber;
+			return m_clearNumber;
 		}
 		set
 		{
-			m_cleatNumber = value;
+			m_clearNumber = value;
 			SetValue("clearStageNumber", value.ToString());
 		}
 	}
@@ -104,7 +104,7 @@ public static class UIGlobalValue
 	}
 
 	//best clear as "seconds,fruits": more fruits, or as many in fewer seconds; a first clear beats the empty record
-	public static void SetStageHightScore(int _stage, int _seconds, int _fruits)
+	public static void SetStageHighScore(int _stage, int _seconds, int _fruits)
 	{
 		string _key = "record" + _stage;
 		string _old = GetValue(_key);

@@ -193,7 +193,7 @@ public class UI_System : MonoBehaviour {
 		m_listLevelButton[0].IsLock = false;
 		for(int i=1; i<m_listLevelButton.Length; i++)
 		{
-			if(UIGlobalValue.IsUnlockNextLevel(i) && UIGlobalValue.m_cleatNumber > 10 * i)
+			if(UIGlobalValue.IsUnlockNextLevel(i) && UIGlobalValue.m_clearNumber > 10 * i)
 			{
 				m_listLevelButton[i].IsLock = false;
 			}

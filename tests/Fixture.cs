@@ -31,7 +31,7 @@ public abstract class Fixture : IDisposable
 		GlobalValue.PC = GlobalValue.CHANGEC = GlobalValue.CHANGEM = GlobalValue.ONGROUND = false;
 		GlobalValue.m_gameState = GlobalValue.GameState.GAME_READY;
 		GlobalValue.m_boardZ = 0;
-		UIGlobalValue.m_heartNum = UIGlobalValue.m_dieTime = UIGlobalValue.m_cleatNumber = UIGlobalValue.m_playTime = 0;
+		UIGlobalValue.m_heartNum = UIGlobalValue.m_dieTime = UIGlobalValue.m_clearNumber = UIGlobalValue.m_playTime = 0;
 		UIGlobalValue.m_currentLevel = UIGlobalValue.m_currentStage = 1;
 		UIGlobalValue.m_dateTime = null;
 		UIGlobalValue.m_newRecord = false;

@@ -37,7 +37,7 @@ public class JobTests : Fixture
 			UIGlobalValue.SetOnlyone("story1", "false");
 			Array.ForEach(new[] { 1, 2, 5 }, UIGlobalValue.SetGameFirst);
 		}
-		UIGlobalValue.m_cleatNumber = 0;
+		UIGlobalValue.m_clearNumber = 0;
 		Application.platform = platform;
 		Engine.LoadScene();
 		Engine.Run(1f);

@@ -22,7 +22,7 @@ public class LevelPieceTests : Fixture
 
 	public LevelPieceTests()
 	{
-		UIGlobalValue.m_cleatNumber = 1;
+		UIGlobalValue.m_clearNumber = 1;
 		GlobalValue.m_gameState = S.GAME_START;
 		GlobalValue.PC = true;
 	}
@@ -481,7 +481,7 @@ public class LevelPieceTests : Fixture
 		Engine.Run(0.5f);
 		Near(at, t.position, 1e-4f);
 		p.tag = "Untagged";
-		UIGlobalValue.m_cleatNumber = 40;
+		UIGlobalValue.m_clearNumber = 40;
 		Engine.Run(0.5f);
 		Near(at, t.position, 1e-4f);
 		p.position = p.position + V(0, 0.5f, 0);

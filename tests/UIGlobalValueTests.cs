@@ -62,7 +62,7 @@ public class UIGlobalValueTests : Fixture
 		int[,] clears = { { 40, 2, 1 }, { 45, 2, 0 }, { 30, 2, 1 }, { 10, 1, 0 }, { 50, 3, 1 }, { 50, 3, 0 }, { 20, 2, 0 } };
 		for(int i = 0; i < clears.GetLength(0); i++)
 		{
-			UIGlobalValue.SetStageHightScore(5, clears[i, 0], clears[i, 1]);
+			UIGlobalValue.SetStageHighScore(5, clears[i, 0], clears[i, 1]);
 			Assert.Equal(clears[i, 2] == 1, UIGlobalValue.m_newRecord);
 		}
 	}
