@@ -60,10 +60,10 @@ public class BallView : IBall {
 
 	public void OnUpdate () {		
         if (!isDestroy)
-		On10FramesUpdate();
+		OnFourFramesUpdate();
 	}
 	
-	void On10FramesUpdate(){		
+	void OnFourFramesUpdate(){		
 		m_nFramesCount++;
 		if(m_nFramesCount>3){
 			m_nFramesCount = 0;			
@@ -235,16 +235,16 @@ public class BallView : IBall {
 		}
 	}
 
-    public void ShotAway(int m=-1)
+    public void ShotAway(int _kind=-1)
     {
-        if(m==-1)
+        if(_kind==-1)
         m_rigidbody.velocity = new Vector3(0, 7, 7) * 1;
-        else if(m==1)
+        else if(_kind==1)
         {
             Instantiate(pow_Effect, transform.position + Vector3.up * 0.3f, Quaternion.identity);
             m_rigidbody.velocity = new Vector3(-(m_rigidbody.velocity.normalized.x+1) * 4, 4, -(m_rigidbody.velocity.normalized.z+1) * 4);
         }
-        else if (m == 2)
+        else if (_kind == 2)
         {
             GameAudioSourceManage.PlayAudio(gameObject, "Hit", false, false, true, 1.0f, "Sounds/");
             m_rigidbody.velocity = new Vector3(-(m_rigidbody.velocity.normalized.x+0.5f) * 2.5f, m_rigidbody.velocity.y, -(m_rigidbody.velocity.normalized.z+0.5f) * 2.5f);

@@ -33,10 +33,10 @@ public class BaseItems : MonoBehaviour {
 
     private Transform child_qie;
 
-    private int m_i;
+    private int m_axisIndex;
     public GameObject rotateObject;
 
-    private int m_i2;
+    private int m_stage50AxisIndex;
     private float m_time = 0;
 
     private RaycastHit m_rayHit;
@@ -44,7 +44,7 @@ public class BaseItems : MonoBehaviour {
 
     private Vector3 dir=Vector3.left;
     private int add = 1;
-    private Vector3 farw = Vector3.zero;
+    private Vector3 groundDirection = Vector3.zero;
 
 
     /// <summary>
@@ -149,7 +149,7 @@ public class BaseItems : MonoBehaviour {
     protected void Move()
     {
         // Ground is probed straight down in world space for this routine.
-        farw = Vector3.down;
+        groundDirection = Vector3.down;
         transform.Translate(m_moveDirection * Time.deltaTime * speedTime);
 
         IsGround();
@@ -168,7 +168,7 @@ public class BaseItems : MonoBehaviour {
         // down.
         if (isTranslate)
         {
-            farw = Vector3.down;
+            groundDirection = Vector3.down;
             isTranslate = false;
         }
 
@@ -178,20 +178,20 @@ public class BaseItems : MonoBehaviour {
     }
 
     /// <summary>
-    /// m_i picks the travel axis: 0 forward, 1 right, 2 back, anything else left.
+    /// m_axisIndex picks the travel axis: 0 forward, 1 right, 2 back, anything else left.
     /// </summary>
     protected void Stage44()
     {
 
-        if (m_i == 0)
+        if (m_axisIndex == 0)
         {
             dir = transform.forward;
         }
-        else if (m_i == 1)
+        else if (m_axisIndex == 1)
         {
             dir = transform.right;
         }
-        else if (m_i == 2)
+        else if (m_axisIndex == 2)
         {
             dir = -transform.forward;
         }
@@ -214,7 +214,7 @@ public class BaseItems : MonoBehaviour {
                     warkSpeed = 0;
                     rotateSpeed = 0;
 
-                    if (m_i >= 2)
+                    if (m_axisIndex >= 2)
                     {
                         add = -2;
                     }
@@ -235,7 +235,7 @@ public class BaseItems : MonoBehaviour {
                     warkSpeed = 0;
                     rotateSpeed = 0;
 
-                    if (m_i >= 2)
+                    if (m_axisIndex >= 2)
                     {
                         add = -2;
                     }
@@ -248,19 +248,19 @@ public class BaseItems : MonoBehaviour {
                           "oncomplete", "SetSpeed", "oncompleteparams", 1, "oncompletetarget", gameObject));
                 }
 
-                // At a stop with m_i 0, add 2 makes it 2, reversing forward to back. From 2, add
+                // At a stop with m_axisIndex 0, add 2 makes it 2, reversing forward to back. From 2, add
                 // -2 returns it to 0. Other "dontfollow" hits step by add: 1 at first, later
                 // whatever SetSpeed passed.
-                m_i += add;
+                m_axisIndex += add;
 
                 // 4 wraps back to 0, and -1 to 3.
-                if (m_i == 4)
+                if (m_axisIndex == 4)
                 {
-                    m_i = 0;
+                    m_axisIndex = 0;
                 }
-                else if (m_i == -1)
+                else if (m_axisIndex == -1)
                 {
-                    m_i = 3;
+                    m_axisIndex = 3;
                 }
             }
         }
@@ -276,9 +276,9 @@ public class BaseItems : MonoBehaviour {
         // Nothing moves during the first 2 seconds of updates.
         m_time += Time.deltaTime;
 
-        // m_i2 only ever goes from 0 to 1, so the piece turns from forward to right once and never
+        // m_stage50AxisIndex only ever goes from 0 to 1, so the piece turns from forward to right once and never
         // back.
-        if (m_i2 == 0)
+        if (m_stage50AxisIndex == 0)
         {
             dir = transform.forward;
         }
@@ -293,7 +293,7 @@ public class BaseItems : MonoBehaviour {
             {
                 if (m_rayHit.transform.CompareTag("dontfollow"))
                 {
-                    m_i2 = 1;
+                    m_stage50AxisIndex = 1;
                 }
 
                 // A close hit on an object named "Drop" turns gravity on. The cached m_rigidbody
@@ -325,7 +325,7 @@ public class BaseItems : MonoBehaviour {
     }
 
     /// <summary>
-    /// Restores speed and a step of 1 and leaves m_i as it is. Unity also calls a method with this
+    /// Restores speed and a step of 1 and leaves m_axisIndex as it is. Unity also calls a method with this
     /// name in the editor when the component is added or reset.
     /// </summary>
     public void Reset()
@@ -351,7 +351,7 @@ public class BaseItems : MonoBehaviour {
             if (Vector3.Dot(transform.TransformDirection(Vector3.forward), dirFacePlayer) > 0)
             {
                 isTranslate = true;
-                farw = transform.TransformDirection(-Vector3.up); 
+                groundDirection = transform.TransformDirection(-Vector3.up); 
             }
         }
     }
@@ -361,9 +361,9 @@ public class BaseItems : MonoBehaviour {
     /// </summary>
     protected void IsGround()
     {
-        // If there is no ground within 5 units along farw, gravity turns on, once. The object
+        // If there is no ground within 5 units along groundDirection, gravity turns on, once. The object
         // needs a Rigidbody.
-        if (!Physics.Raycast(transform.position, farw, out m_rayHit, 5f))
+        if (!Physics.Raycast(transform.position, groundDirection, out m_rayHit, 5f))
         {
             if (m_rigidbody == null)
             {

@@ -52,8 +52,8 @@ public class BoardControl {
 				m_boardModel.m_nCount++;
 				m_boardModel.m_direction = m_boardModel.m_nCount%2==0?1:-1;
 				m_direction = m_boardModel.m_direction;
-				m_boardModel.m_nCurrentAngle = m_boardModel.m_qEulerAngles.eulerAngles.y;
-				m_boardModel.m_fRandRotation = m_boardModel.m_nCurrentAngle + m_boardModel.m_nRandAngle * m_boardModel.m_direction;
+				m_boardModel.m_fCurrentAngle = m_boardModel.m_qEulerAngles.eulerAngles.y;
+				m_boardModel.m_fRandRotation = m_boardModel.m_fCurrentAngle + m_boardModel.m_nRandAngle * m_boardModel.m_direction;
 				m_boardModel.m_isRotationBySelf = (bool)_bool;
 				Debug.Log("m_nCount*/-/*-/*--"+m_boardModel.m_nCount);
 			}
@@ -192,7 +192,7 @@ public class BoardControl {
 
 	// 自动旋转
 	private void RotationBySelf(){
-		m_boardModel.m_nCurrentAngle+=9*m_boardModel.m_direction;	
+		m_boardModel.m_fCurrentAngle+=9*m_boardModel.m_direction;	
 		m_fVelocity += m_fGravity;
 		m_boardModel.m_v3Position.y += m_fVelocity;
 		
@@ -210,21 +210,21 @@ public class BoardControl {
 
 		}
 		
-		if(m_boardModel.m_nCurrentAngle > m_boardModel.m_fRandRotation && m_boardModel.m_direction == 1){
+		if(m_boardModel.m_fCurrentAngle > m_boardModel.m_fRandRotation && m_boardModel.m_direction == 1){
 			Reset();
-		}else if(m_boardModel.m_nCurrentAngle < m_boardModel.m_fRandRotation && m_boardModel.m_direction == -1){
+		}else if(m_boardModel.m_fCurrentAngle < m_boardModel.m_fRandRotation && m_boardModel.m_direction == -1){
 			Reset();
 		}
 		
 		m_boardModel.m_qEulerAngles.eulerAngles = new Vector3(
 			m_boardModel.m_qEulerAngles.eulerAngles.x,
-			m_boardModel.m_nCurrentAngle,
+			m_boardModel.m_fCurrentAngle,
 			m_boardModel.m_qEulerAngles.eulerAngles.z);
 	}
 
 	private void Reset(){
 		m_boardModel.m_isRotationBySelf = false;
-		m_boardModel.m_nCurrentAngle = m_boardModel.m_fRandRotation;
+		m_boardModel.m_fCurrentAngle = m_boardModel.m_fRandRotation;
 		m_fVelocity = VELOCITY;
 		m_fGravity = GRAVITY;
 		m_boardModel.m_isRotationOneTime = false;

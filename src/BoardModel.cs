@@ -20,7 +20,7 @@ public class BoardModel
     /// <summary>
     /// 木板当前的欧拉角度
     /// </summary>
-    public float m_nCurrentAngle;
+    public float m_fCurrentAngle;
 
     ///调整映射方向
     public int m_direction = 1;///1,正，2，反

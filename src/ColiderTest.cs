@@ -12,7 +12,7 @@ public class ColiderTest : MonoBehaviour
 
     private Vector3 m_dir;
     private Vector3 dir = Vector3.left;
-    bool m_bol = true;
+    bool m_backward = true;
     RaycastHit m_rayHit;
     public float speed;
 
@@ -42,7 +42,7 @@ public class ColiderTest : MonoBehaviour
                 break;
         }
         //双向运动
-        if (m_bol)
+        if (m_backward)
         {
             dir = -m_dir;
         }
@@ -55,13 +55,13 @@ public class ColiderTest : MonoBehaviour
        
 
 
-        // Any hit closer than 0.2 flips the direction, whatever its tag. m_bol starts true, so
+        // Any hit closer than 0.2 flips the direction, whatever its tag. m_backward starts true, so
         // motion begins along the negative axis.
         if (Physics.Raycast((transform.position), dir, out m_rayHit, 5f))
         {
             if (m_rayHit.distance < 0.2f)
             {
-                m_bol = !m_bol;
+                m_backward = !m_backward;
             }
         }
        

@@ -26,7 +26,7 @@ public class Game1 : IGame
 	public Transform[] m_fruitObjectArray;
 	public Transform[] m_bombObjectArray;
 	
-	private List<Transform> m_v3BallDropPosition = new List<Transform>();
+	private List<Transform> m_ballDropPositions = new List<Transform>();
 
 	private List<BallView> m_ballList = new List<BallView>();
 	private List<BoardView> m_boardList = new List<BoardView>();
@@ -121,12 +121,12 @@ public class Game1 : IGame
 	// Add board with objects(like ball positions..etc)
 	private IEnumerator AddBoardStage()
 	{
-		m_v3BallDropPosition.Clear();
+		m_ballDropPositions.Clear();
 		Vector3 _v3Position = new Vector3(m_boardObjectArray[(m_nStageNumber-1)].position.x,
 		                                 m_boardObjectArray[(m_nStageNumber-1)].position.y + (m_nStageNumber-1) * GlobalValue.TWO_STAGE_DISTANCE,
 		                                 m_boardObjectArray[(m_nStageNumber-1)].position.z);
 		
-		Transform m_stage1 = Instantiate (m_boardObjectArray[(m_nStageNumber-1)], _v3Position, m_boardObjectArray[(m_nStageNumber-1)].rotation) as Transform;
+		Transform m_stage = Instantiate (m_boardObjectArray[(m_nStageNumber-1)], _v3Position, m_boardObjectArray[(m_nStageNumber-1)].rotation) as Transform;
 		
 		GlobalValue.m_boardZ = _v3Position.z;
 
@@ -134,7 +134,7 @@ public class Game1 : IGame
 			Camera.main.transform.position = new Vector3 (0f,Camera.main.transform.position.y,GlobalValue.m_boardZ);
 		}
 		
-		m_boardView = m_stage1.GetComponent<BoardView>();
+		m_boardView = m_stage.GetComponent<BoardView>();
 
 
 		m_boardModel.Reset(m_nStageNumber);
@@ -145,11 +145,11 @@ public class Game1 : IGame
 		int i=1;
 		while(true)
 		{
-			Transform m_transform = m_stage1.FindChild("BallDropPosition" + i);
+			Transform m_transform = m_stage.FindChild("BallDropPosition" + i);
 			if(m_transform == null)
 				break;
 			
-			m_v3BallDropPosition.Add(m_transform);
+			m_ballDropPositions.Add(m_transform);
 			
 			++i;
 		}
@@ -160,12 +160,12 @@ public class Game1 : IGame
 		while(true)
 		{
 			
-			Transform m_FruitPosition = m_stage1.FindChild("FruitPosition" + i);
+			Transform m_FruitPosition = m_stage.FindChild("FruitPosition" + i);
 			if(m_FruitPosition == null)
 				break;
 			Transform m_fruit = Instantiate (m_fruitObjectArray[randList[i-1]],m_FruitPosition.position, Quaternion.identity) as Transform;
 			
-			m_fruit.parent = m_stage1;
+			m_fruit.parent = m_stage;
 			i++;
 		}
 
@@ -173,16 +173,16 @@ public class Game1 : IGame
 		while(true)
 		{
 			
-			Transform m_BombPosition = m_stage1.FindChild("Bomb" + i);
+			Transform m_BombPosition = m_stage.FindChild("Bomb" + i);
 			if(m_BombPosition == null)
 				break;
 			Transform m_bomb = Instantiate (m_bombObjectArray[0],m_BombPosition.position, Quaternion.identity) as Transform;
 			
-			m_bomb.parent = m_stage1;
+			m_bomb.parent = m_stage;
 			i++;
 		}
 
-		iTween.MoveFrom(m_stage1.gameObject, iTween.Hash("y",m_stage1.position.y+1,"time",2f,"easetype",iTween.EaseType.easeOutElastic));
+		iTween.MoveFrom(m_stage.gameObject, iTween.Hash("y",m_stage.position.y+1,"time",2f,"easetype",iTween.EaseType.easeOutElastic));
 		
 		yield return null;
 	}
@@ -194,17 +194,17 @@ public class Game1 : IGame
 		
 		int i = 0;
 		m_nStageBallNumber=0;
-		foreach(Transform _v3BallPosition in m_v3BallDropPosition)
+		foreach(Transform _ballPosition in m_ballDropPositions)
 		{
 			i++;
 			Quaternion ro = Quaternion.identity;
 			ro.eulerAngles = new Vector3(0 , 180 , 0);
             Transform m_ball = Instantiate (m_ballObjectArray[i-1],
-			                                _v3BallPosition.position,
+			                                _ballPosition.position,
 			                                ro) as Transform;
 			BallView m_ballView = m_ball.GetComponent<BallView>();
 			BallModel m_ballModel = new BallModel();
-			m_ballView.Init(m_boardControl,m_ballModel,m_nStageNumber,_v3BallPosition);
+			m_ballView.Init(m_boardControl,m_ballModel,m_nStageNumber,_ballPosition);
 			m_ballView.SetBallType(1);
 			m_nStageBallNumber++;
 			m_ballList.Add(m_ballView);
@@ -255,11 +255,11 @@ public class Game1 : IGame
 	// Check ball number and do next stage
 	private void CheckBallList()
 	{
-		if(m_ballList.Count == (m_v3BallDropPosition.Count - m_nStageBallNumber) &&
+		if(m_ballList.Count == (m_ballDropPositions.Count - m_nStageBallNumber) &&
 			   GlobalValue.m_gameState != GlobalValue.GameState.GAME_READY)
 		{
 			
-			if(m_nStageBallNumber != m_v3BallDropPosition.Count)
+			if(m_nStageBallNumber != m_ballDropPositions.Count)
 			{
 				m_ballList[0].DestroyThis ();
 				m_ballList.RemoveAt (0);

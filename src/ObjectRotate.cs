@@ -23,7 +23,7 @@ public class ObjectRotate : MonoBehaviour
     public GameObject Qie;
     public BoardView m_boardView;
     private float m_time = 0f;
-    private int i = 0;
+    private int m_shotIndex = 0;
 
     IEnumerator Start()
     {
@@ -264,18 +264,18 @@ public class ObjectRotate : MonoBehaviour
                 m_time += Time.deltaTime;
                 if (m_time > 2f)
                 {
-                    i++;
-                    shotqie1 = GameObject.Find("ShotQie" + i);
+                    m_shotIndex++;
+                    shotqie1 = GameObject.Find("ShotQie" + m_shotIndex);
                     Quaternion _qua = Quaternion.identity;
                     _qua.eulerAngles =new Vector3(0,shotqie1.transform.localEulerAngles.y + transform.eulerAngles.y,0);
-                    GameObject b = Instantiate(Qie, shotqie1.transform.position, _qua) as GameObject;
-                    b.transform.parent = m_boardView.transform;
+                    GameObject newQie = Instantiate(Qie, shotqie1.transform.position, _qua) as GameObject;
+                    newQie.transform.parent = m_boardView.transform;
                     // After parenting, keeps only the local yaw and drops any x and z tilt.
-                    b.transform.localEulerAngles = new Vector3(0, b.transform.localEulerAngles.y, 0);
+                    newQie.transform.localEulerAngles = new Vector3(0, newQie.transform.localEulerAngles.y, 0);
 
-                    if (i == 3)
+                    if (m_shotIndex == 3)
                     {
-                        i = 0;
+                        m_shotIndex = 0;
                     }
                     m_time = 0f;
                 }

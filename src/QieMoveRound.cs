@@ -20,7 +20,7 @@ public class QieMoveRound : MonoBehaviour
     public Vector3 m_rotateDirection = Vector3.right;
     private Vector3 m_OriginationPosition = Vector3.zero;
     private RaycastHit m_rayHit;
-    private Vector3 farw = Vector3.down; 
+    private Vector3 groundDirection = Vector3.down; 
     private Rigidbody m_rigidbody;
     private float m_time = 0;
 
@@ -72,7 +72,7 @@ public class QieMoveRound : MonoBehaviour
     {
         m_time += Time.deltaTime;
         // With no ground within 5 units straight down, vertical motion stops.
-        if (!Physics.Raycast(transform.position, farw, out m_rayHit, 5f))
+        if (!Physics.Raycast(transform.position, groundDirection, out m_rayHit, 5f))
         {
             upSpeed = 0f;
             if (m_rigidbody == null && m_time > 40)

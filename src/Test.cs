@@ -7,7 +7,7 @@ public class Test : MonoBehaviour
 
     private Game1Model m_game1Model;
 
-    private GameObject m_stage1;
+    private GameObject m_stage;
 
     /// <summary>
     /// Model and control are built before the view on "Stage1" is found, so the view can be
@@ -19,8 +19,8 @@ public class Test : MonoBehaviour
         m_boardModel = new BoardModel();
         m_boardControl = new BoardControl(m_boardModel);
 
-        m_stage1 = GameObject.Find("Stage1");
-        m_boardView = m_stage1.GetComponent<BoardView>();
+        m_stage = GameObject.Find("Stage1");
+        m_boardView = m_stage.GetComponent<BoardView>();
         m_boardView.Init(m_boardModel);
     }
 
@@ -30,14 +30,14 @@ public class Test : MonoBehaviour
         // are kept across the switch.
         if (Input.GetKeyDown(KeyCode.O))
         {
-            m_stage1 = GameObject.Find("Stage1");
-            m_boardView = m_stage1.GetComponent<BoardView>();
+            m_stage = GameObject.Find("Stage1");
+            m_boardView = m_stage.GetComponent<BoardView>();
             m_boardView.Init(m_boardModel);
         }
         else if (Input.GetKeyDown(KeyCode.P))
         {
-            m_stage1 = GameObject.Find("Stage2");
-            m_boardView = m_stage1.GetComponent<BoardView>();
+            m_stage = GameObject.Find("Stage2");
+            m_boardView = m_stage.GetComponent<BoardView>();
             m_boardView.Init(m_boardModel);
         }
 

@@ -38,7 +38,7 @@ public class UI_NewDieGuide : MonoBehaviour {
 	private BalanceBoard m_balanceBoard;
 	public GuideState m_guideState = GuideState.NULL;
 	private float m_time;
-	private int _i = 0;
+	private int _arrowIndex = 0;
 	
 	private float m_keepTime;
 	private bool _useJoy;
@@ -137,11 +137,11 @@ public class UI_NewDieGuide : MonoBehaviour {
 		if(Application.platform == RuntimePlatform.WindowsEditor){
 			sprite_tip0.spriteName = "015";
 			Arrow1.SetActive(true);
-			if(Input.GetAxis("Vertical") > 0.5f && _i == 0){
+			if(Input.GetAxis("Vertical") > 0.5f && _arrowIndex == 0){
 				m_keepTime += Time.deltaTime;
 				if(m_keepTime > 1){
 					Arrow[0].SetActive(false);
-					_i++;
+					_arrowIndex++;
 					m_keepTime = 0;
 				}
 			}
@@ -149,7 +149,7 @@ public class UI_NewDieGuide : MonoBehaviour {
 				m_keepTime += Time.deltaTime;
 				if(m_keepTime > 1){
 					Arrow[1].SetActive(false);
-					_i++;
+					_arrowIndex++;
 					m_keepTime = 0;
 				}
 			}
@@ -157,7 +157,7 @@ public class UI_NewDieGuide : MonoBehaviour {
 				m_keepTime += Time.deltaTime;
 				if(m_keepTime > 1){
 					Arrow[2].SetActive(false);
-					_i++;
+					_arrowIndex++;
 					m_keepTime = 0;
 				}
 			}
@@ -165,15 +165,15 @@ public class UI_NewDieGuide : MonoBehaviour {
 				m_keepTime += Time.deltaTime;
 				if(m_keepTime > 1){
 					Arrow[3].SetActive(false);
-					_i++;
+					_arrowIndex++;
 					m_keepTime = 0;
 					m_guideState = GuideState.GUIDE_2;
 				}
 			}
-			if(_i!=0 && !Arrow[_i-1].activeSelf){
+			if(_arrowIndex!=0 && !Arrow[_arrowIndex-1].activeSelf){
 				m_time += Time.deltaTime;
 				if(m_time > 0.7f){
-					Arrow[_i].SetActive(true);
+					Arrow[_arrowIndex].SetActive(true);
 					m_time = 0;
 				}
 			}
@@ -181,11 +181,11 @@ public class UI_NewDieGuide : MonoBehaviour {
 		else if(Application.platform == RuntimePlatform.Android){
 			sprite_tip0.spriteName = "015";
 			Arrow1.SetActive(true);
-			if(Input.acceleration.y > 0.2f && _i == 0){
+			if(Input.acceleration.y > 0.2f && _arrowIndex == 0){
 				m_keepTime += Time.deltaTime;
 				if(m_keepTime > 1){
 					Arrow[0].SetActive(false);
-					_i++;
+					_arrowIndex++;
 					m_keepTime = 0;
 				}
 			}
@@ -193,7 +193,7 @@ public class UI_NewDieGuide : MonoBehaviour {
 				m_keepTime += Time.deltaTime;
 				if(m_keepTime > 1){
 					Arrow[1].SetActive(false);
-					_i++;
+					_arrowIndex++;
 					m_keepTime = 0;
 				}
 			}
@@ -201,7 +201,7 @@ public class UI_NewDieGuide : MonoBehaviour {
 				m_keepTime += Time.deltaTime;
 				if(m_keepTime > 1){
 					Arrow[2].SetActive(false);
-					_i++;
+					_arrowIndex++;
 					m_keepTime = 0;
 				}
 			}
@@ -209,15 +209,15 @@ public class UI_NewDieGuide : MonoBehaviour {
 				m_keepTime += Time.deltaTime;
 				if(m_keepTime > 1){
 					Arrow[3].SetActive(false);
-					_i++;
+					_arrowIndex++;
 					m_guideState = GuideState.GUIDE_2;
 					m_keepTime = 0;
 				}
 			}
-			if(_i!=0 && !Arrow[_i-1].activeSelf){
+			if(_arrowIndex!=0 && !Arrow[_arrowIndex-1].activeSelf){
 				m_time += Time.deltaTime;
 				if(m_time > 0.7f){
-					Arrow[_i].SetActive(true);
+					Arrow[_arrowIndex].SetActive(true);
 					m_time = 0;
 				}
 			}

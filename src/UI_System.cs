@@ -325,18 +325,18 @@ public class UI_System : MonoBehaviour {
 
 		UIGlobalValue.SetDieTime();
 		label_dieTime.text = UIGlobalValue.GetDieTime();
-		int _temp = int.Parse(UIGlobalValue.GetDieTime());
-		if(_temp > 19  && _temp < 1000)
+		int _dieTime = int.Parse(UIGlobalValue.GetDieTime());
+		if(_dieTime > 19  && _dieTime < 1000)
 		{
 			sprite_comment.enabled = true;
-			sprite_comment.spriteName = (_temp/20).ToString();
-			if(_temp > 179)
+			sprite_comment.spriteName = (_dieTime/20).ToString();
+			if(_dieTime > 179)
 			{
 				sprite_comment.spriteName = "8";
 			}
 			else
 			{
-			string _title = "title"+(_temp/20).ToString();
+			string _title = "title"+(_dieTime/20).ToString();
 			if(UIGlobalValue.GetOnlyone(_title).Equals("true"))
 			{
 				m_guideUI.ShowTip(_title, 1);
@@ -345,13 +345,13 @@ public class UI_System : MonoBehaviour {
 			}
 			}
 
-		}else if(_temp > 999)
+		}else if(_dieTime > 999)
 		{
 			infinite.SetActive(true);
 			sprite_comment.enabled = true;
 			sprite_comment.spriteName = "8";
 			label_dieTime.enabled = false;
-		}else if(_temp < 20)
+		}else if(_dieTime < 20)
 		{
 			sprite_comment.enabled = false;
 		}
