@@ -8,7 +8,7 @@ using R = ObjectRotate.m_RotateDirection;
 using K = ParabolicAnimation.TypeOfAnimation;
 using S = GlobalValue.GameState;
 
-// Jobs 8, 14, 15: level pieces, the board parts the ball reacts to, and decorations, each in the small
+// level pieces, the board parts the ball reacts to, and decorations, each in the small
 // layout a stage gives it (markers by name or tag), run frame by frame under the engine stand-in
 public class LevelPieceTests : Fixture
 {
@@ -87,7 +87,7 @@ public class LevelPieceTests : Fixture
 	}
 
 	[Fact]
-	public void Job8_FruitsGrowBallBombPenguinBladeShootIt()
+	public void FruitsGrowBallBombPenguinBladeShootIt()
 	{
 		BallView ball = Ball(V(0, 1, 0));
 		ball.Init(new BoardControl(new BoardModel()), new BallModel(), 1, null);
@@ -203,7 +203,7 @@ public class LevelPieceTests : Fixture
 	}
 
 	[Fact]
-	public void Job14_TestRebindsBoardViewPiecesTurn()
+	public void TestRebindsBoardViewPiecesTurn()
 	{
 		GlobalValue.ONGROUND = true;
 		BoardView s1 = Obj("Stage1").AddComponent<BoardView>();
@@ -497,7 +497,7 @@ public class LevelPieceTests : Fixture
 	}
 
 	[Fact]
-	public void Job15_FishStarCallback()
+	public void FishStarCallback()
 	{
 		Obj("BG Camera").AddComponent<Camera>();
 		GameObject fish = Obj("fish"), fish2 = Obj("fish2", 0, 5, 0);

@@ -6,14 +6,14 @@ using Xunit;
 using static System.FormattableString;
 using P = UnityEngine.RuntimePlatform;
 
-// The jobs of shared/JOBS.md played from the start: example/'s scene builder and the commands a player types
-public class JobTests : Fixture
+// The game played from the start: example/'s scene builder and the commands a player types
+public class PlayTests : Fixture
 {
 	const string Ball = "\"he ma(Clone)\"";
 	const P Pc = P.WindowsEditor;
 	const P Phone = P.Android;
 
-	public JobTests()
+	public PlayTests()
 	{
 		Engine.sceneBuilder = Scene.Build;
 	}
@@ -94,12 +94,12 @@ public class JobTests : Fixture
 	// the object faces as Euler(x, y, z) does
 	static void Turned(string name, float x, float y, float z) { Rot(Obj(name).transform, x, y, z, 0.02f); }
 
-	// job 1: the story typed once, info page and back, the settings slide, sound off and on, quit (on the
+	// the story typed once, info page and back, the settings slide, sound off and on, quit (on the
 	// phone the quit button saves the time and quits)
 	[Theory]
 	[InlineData(Pc)]
 	[InlineData(Phone)]
-	public void Job1_TitleStoryInfoSettingsSoundQuit(P platform)
+	public void TitleStoryInfoSettingsSoundQuit(P platform)
 	{
 		long now = Load(platform, away: 100, seen: false);
 		Do("click Button_Start");
@@ -138,10 +138,10 @@ public class JobTests : Fixture
 		Assert.Equal(platform == Phone, long.Parse(UIGlobalValue.GetDateTime()) > now - 1000);
 	}
 
-	// job 2: locked levels ignore the touch; level 1 shows ten numbered stage buttons, their locks and
+	// locked levels ignore the touch; level 1 shows ten numbered stage buttons, their locks and
 	// fruits; back twice
 	[Fact]
-	public void Job2_LevelSelectStageButtonsBack()
+	public void LevelSelectStageButtonsBack()
 	{
 		UIGlobalValue.SetStageFruit(1, 2);
 		UIGlobalValue.SetStageFruit(2, 3);
@@ -176,10 +176,10 @@ public class JobTests : Fixture
 		Assert.True(On("Panel_Logo") && !On("Panel_StageSelect"));
 	}
 
-	// job 3: a locked stage does nothing; an open one builds board, ball, fruits and bomb, takes a heart,
+	// a locked stage does nothing; an open one builds board, ball, fruits and bomb, takes a heart,
 	// starts the clock and the music; with no hearts the share tip shows once
 	[Fact]
-	public void Job3_StageStartsAndNoHeartsTipOnce()
+	public void StageStartsAndNoHeartsTipOnce()
 	{
 		Load(hearts: 1);
 		Do("click Button_Start", "click LevelButton_01", "click StageButton(Clone)#2");
@@ -205,13 +205,13 @@ public class JobTests : Fixture
 		Assert.False(On("Panel_Tip") || Has("Stage1(Clone)"));
 	}
 
-	// job 4: keys (desktop), tilt (phone), the joystick (phone, control toggle on); nothing moves before
+	// keys (desktop), tilt (phone), the joystick (phone, control toggle on); nothing moves before
 	// the ball has landed, then the board turns to the clamped angle
 	[Theory]
 	[InlineData(Pc, "keys 0 1")]
 	[InlineData(Phone, "tilt 0 1")]
 	[InlineData(Phone, "stick 0 1")]
-	public void Job4_TiltTheBoard(P platform, string input)
+	public void TiltTheBoard(P platform, string input)
 	{
 		Load(platform);
 		Open(1, 1);
@@ -226,14 +226,14 @@ public class JobTests : Fixture
 		Turned("Stage1(Clone)", 10, 0, 0);
 	}
 
-	// job 5: the ball into the hole: result, fruits, best fruits and record saved, clear count up; at
+	// the ball into the hole: result, fruits, best fruits and record saved, clear count up; at
 	// stage 10 next only with 20 fruits in the level, all 30 give 20 hearts once
 	[Theory]
 	[InlineData(1, 0, 1, true, false)]
 	[InlineData(10, 2, 1, false, false)]
 	[InlineData(10, 2, 2, true, false)]
 	[InlineData(10, 3, 3, true, true)]
-	public void Job5_ClearStage(int stage, int saved, int eat, bool next, bool bonus)
+	public void ClearStage(int stage, int saved, int eat, bool next, bool bonus)
 	{
 		for (int s = 1; s < 10; s++)
 		{
@@ -266,9 +266,9 @@ public class JobTests : Fixture
 		}
 	}
 
-	// job 6: over the edge the die count goes up and the board turns by itself; out of the board: fail
+	// over the edge the die count goes up and the board turns by itself; out of the board: fail
 	[Fact]
-	public void Job6_DropTurnsBoardFallFails()
+	public void DropTurnsBoardFallFails()
 	{
 		Load();
 		Open(1, 1);
@@ -282,9 +282,9 @@ public class JobTests : Fixture
 		Assert.True(On("Panel_Result") && On("Fail") && !On("Success"));
 	}
 
-	// job 7: one second a second, the countdown sound under 6, at 0 the ball is lost and the stage fails
+	// one second a second, the countdown sound under 6, at 0 the ball is lost and the stage fails
 	[Fact]
-	public void Job7_ClockRunsOut()
+	public void ClockRunsOut()
 	{
 		Load();
 		Open(1, 1);
@@ -301,9 +301,9 @@ public class JobTests : Fixture
 		Assert.True(On("Panel_Result") && On("Fail"));
 	}
 
-	// job 8: each fruit makes the ball one bigger; the bomb blows up and throws the ball back
+	// each fruit makes the ball one bigger; the bomb blows up and throws the ball back
 	[Fact]
-	public void Job8_FruitsGrowBallBombThrowsIt()
+	public void FruitsGrowBallBombThrowsIt()
 	{
 		Load();
 		Open(1, 1);
@@ -319,10 +319,10 @@ public class JobTests : Fixture
 		Near(new Vector3(-4, 4, -4), Obj("he ma(Clone)").GetComponent<Rigidbody>().velocity);
 	}
 
-	// job 9: pause, continue, again and menu from pause; again and next from the result; with no hearts
+	// pause, continue, again and menu from pause; again and next from the result; with no hearts
 	// left next leads to the stage menu
 	[Fact]
-	public void Job9_InGameMenu()
+	public void InGameMenu()
 	{
 		Load(hearts: 5);
 		Open(1, 1);
@@ -358,10 +358,10 @@ public class JobTests : Fixture
 		Assert.Equal("share", Sprite("Tip2").spriteName);
 	}
 
-	// job 10: the camera view toggle moves the camera over the board and back; the control toggle shows
+	// the camera view toggle moves the camera over the board and back; the control toggle shows
 	// the joystick
 	[Fact]
-	public void Job10_CameraAndControlToggles()
+	public void CameraAndControlToggles()
 	{
 		Load();
 		Open(1, 1);
@@ -379,9 +379,9 @@ public class JobTests : Fixture
 		Assert.False(On("Joystick"));
 	}
 
-	// job 11: a heart per play, the heart clock fills and gives one back after constantTime, up to 50
+	// a heart per play, the heart clock fills and gives one back after constantTime, up to 50
 	[Fact]
-	public void Job11_HeartSpentAndRegained()
+	public void HeartSpentAndRegained()
 	{
 		Load();
 		Open(1, 1);
@@ -397,9 +397,9 @@ public class JobTests : Fixture
 		Assert.False(On("Sprite_AddHeart"));
 	}
 
-	// job 12: the first play of 1-1 leads through the guide's steps; the next stage's tip
+	// the first play of 1-1 leads through the guide's steps; the next stage's tip
 	[Fact]
-	public void Job12_FirstPlayGuide()
+	public void FirstPlayGuide()
 	{
 		Load(seen: false);
 		UIGlobalValue.SetOnlyone("story1", "false");	// the story seen, not the guide
@@ -450,10 +450,10 @@ public class JobTests : Fixture
 		Assert.Equal("05", Sprite("Tip2").spriteName);
 	}
 
-	// job 13 (phone): leaving saves the time and sends analytics; back, the time away gives hearts and the
+	// (phone) leaving saves the time and sends analytics; back, the time away gives hearts and the
 	// day's bonus once; quitting saves last
 	[Fact]
-	public void Job13_LeaveAndComeBack()
+	public void LeaveAndComeBack()
 	{
 		long now = Load(Phone, hearts: 10, away: 100);
 		Assert.Equal("10", Text("Label_Heart"));
@@ -484,9 +484,9 @@ public class JobTests : Fixture
 		Assert.Equal(clock, UIGlobalValue.GetPlayTime());
 	}
 
-	// job 16: the bridge's readings become the board's angle, shares and weight (none once off); its buttons; closed on disable
+	// the bridge's readings become the board's angle, shares and weight (none once off); its buttons; closed on disable
 	[Fact]
-	public void Job16_BalanceBoard()
+	public void BalanceBoardFromTheBridge()
 	{
 		Load();
 		Do("send AndroidAPP ReceiveMessage0 30", "send AndroidAPP ReceiveMessage1 10", "send AndroidAPP ReceiveMessage2 20");
@@ -510,9 +510,9 @@ public class JobTests : Fixture
 		Assert.True(Engine.quitRequested);
 	}
 
-	// job 17: reloading builds the title screen again from the save, and it plays
+	// reloading builds the title screen again from the save, and it plays
 	[Fact]
-	public void Job17_ReloadGame()
+	public void ReloadGame()
 	{
 		Load();
 		Open(1, 1);
